@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.Security.Claims;
+
+namespace CALLAREL.Common.Modules.Security.Library
+{
+    [Serializable]
+    public class CALLARELClaimsIdentity : CALLARELClaimsIdentityBase<CALLARELClaimsIdentity>, ISCSIdentity
+    { }
+
+    [Serializable]
+    public abstract class CALLARELClaimsIdentityBase<T> : ClaimsIdentity, ISCSIdentity
+        where T : CALLARELClaimsIdentityBase<T>
+    {
+        static List<string> rolesProperty;
+        string authenticationTypeProperty;
+        bool isAuthenticatedProperty;
+        string nameProperty;
+        string displaynameProperty;
+        int sessionNoProperty;
+        int days4ExpiryProperty;
+        int loginstatusProperty;
+        int loginuidProperty;
+        int loginlevelProperty;
+
+
+
+        public static UnauthenticatedIdentity UnauthenticatedIdentity()
+        {
+            return new UnauthenticatedIdentity();
+        }
+
+        public List<string> RolesField
+        {
+            get
+            {
+                return rolesProperty;
+            }
+            protected set { rolesProperty = value; }
+        }
+        public List<string> Roles
+        {
+            get
+            {
+                return rolesProperty;
+            }
+            protected set { rolesProperty = value; }
+        }
+
+        bool ICheckRoles.IsInRole(string role)
+        {
+            if (rolesProperty != null)
+                return rolesProperty.Contains(role);
+            else
+                return false;
+        }
+
+        public string? AuthenticationType
+        {
+            get
+            {
+                return authenticationTypeProperty;
+            }
+            protected set { authenticationTypeProperty = value; }
+        }
+
+        public bool IsAuthenticated
+        {
+            get
+            {
+                return isAuthenticatedProperty;
+            }
+            protected set { isAuthenticatedProperty = value; }
+        }
+
+        public string? Name
+        {
+            get
+            {
+                return nameProperty;
+            }
+            protected set { nameProperty = value; }
+        }
+
+        public string DisplayName
+        {
+            get
+            {
+                return displaynameProperty;
+            }
+            protected set { displaynameProperty = value; }
+        }
+
+        public int SessionNo
+        {
+            get
+            {
+                return sessionNoProperty;
+            }
+            protected set { sessionNoProperty = value; }
+        }
+        public int Days4Expiry
+        {
+            get
+            {
+                return days4ExpiryProperty;
+            }
+            protected set { days4ExpiryProperty = value; }
+        }
+
+        public int LoginStatus{
+            get
+            {
+                return loginstatusProperty;
+            }
+            protected set { loginstatusProperty = value; }
+        }
+
+        public int LoginUID
+        {
+            get
+            {
+                return loginuidProperty;
+            }
+            protected set { loginuidProperty = value; }
+        }
+
+        public int LoginLevel
+        {
+            get
+            {
+                return loginlevelProperty;
+            }
+            protected set { loginlevelProperty = value; }
+        }
+    }
+}

@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.Security.Claims;
+using System.Security.Principal;
+
+namespace CALLAREL.Common.Modules.Security.Library
+{
+    [Serializable]
+    public class CALLARELClaimsPrincipal : ClaimsPrincipal, ISCSPrincipal
+    {
+        ISCSIdentity _identity;
+
+        public CALLARELClaimsPrincipal() : base(new ClaimsIdentity())
+        {
+            // initialize to unauthenticated identity
+            _identity = new UnauthenticatedIdentity();
+        }
+
+        public CALLARELClaimsPrincipal(
+          ClaimsPrincipal principal
+        ) : base(principal.Identities)
+        {
+        }
+
+        public CALLARELClaimsPrincipal(
+            ISCSIdentity identity
+          ) : base(identity)
+        {
+            _identity = identity;
+            var ci = (ClaimsIdentity)base.Identity;
+            var roles = identity.Roles;
+            if (roles != null)
+            {
+                foreach (var role in roles)
+                {
+                    ci.AddClaim(new Claim("http://schemas.microsoft.com/ws/2008/06/identity/claims/role", role));
+                }
+            }
+        }
+
+        public CALLARELClaimsPrincipal(
+            ISCSPrincipal principal
+        ) : base(principal)
+        { }
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ClaimsPrincipal"/> class using the specified identity.
+        /// </summary>
+        /// <param name="identity">An object that holds user identity information.</param>
+        public CALLARELClaimsPrincipal(IIdentity identity) : base(identity)
+        {
+        }
+
+        public CALLARELClaimsPrincipal(IEnumerable<ClaimsIdentity> identities) : base(identities)
+        { 
+        }
+        public CALLARELClaimsPrincipal(IPrincipal principal) : base(principal)
+        { }
+        public CALLARELClaimsPrincipal(System.IO.BinaryReader reader) : base(reader)
+        { }
+        protected CALLARELClaimsPrincipal(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context): base (info, context)
+        { }
+
+
+        public virtual ISCSIdentity Identity
+        {
+            get { return _identity; }
+        }
+    }
+}
