@@ -52,6 +52,8 @@ namespace CALLAREL.Common.Modules.Security.Library
                 VerPrivate = VerCat.ToString(),
                 VerToken = VerBase.ToString()
             };
+
+            new Database(databaseSettings);
         }
     }
 }

@@ -17,6 +17,10 @@ namespace CALLAREL.Common.Modules.Security.Library
         int LoginLevel { get; }
         List<string> Roles { get; }
     }
+    /// <summary>
+    /// Principal of the library; CALLARELClaimsPrincipal implements it.
+    /// </summary>
+    public interface ISCSPrincipal : IPrincipal { }
      public interface IDatabaseSettings{
         string VerToken{get ; set;}
         string VerPrivate{get ; set;}

@@ -13,7 +13,7 @@ namespace CALLAREL.Common.Modules.Security.Library
         {
             Roles retRoles = new Roles();
             RoleFactory roleFactory = new RoleFactory();
-            using (SqlConnection cn = new SqlConnection(CALLARELDataHelper.Database.ConnectionString))
+            using (SqlConnection cn = new SqlConnection(Database.ConnectionString))
             {
                 cn.Open();
                 using (SqlCommand cmd = cn.CreateCommand())

@@ -9,7 +9,7 @@ namespace CALLAREL.Common.Modules.Security.Library
         internal RunningSessionList Fetch()
         {
             RunningSessionList retRunningSessionList = new RunningSessionList();
-            using (SqlConnection cn = new SqlConnection(CALLARELDataHelper.Database.ConnectionString))
+            using (SqlConnection cn = new SqlConnection(Database.ConnectionString))
             {
                 cn.Open();
                 using (SqlCommand cmd = cn.CreateCommand())
