@@ -104,6 +104,11 @@ namespace CALLAREL.Common.Modules.Security.Library
 
         public static User GetUser(string username)
         {
+            foreach (UserInfo userInfo in UserList.GetUserList(username))
+            {
+                if (string.Equals(userInfo.LoginName, username, StringComparison.OrdinalIgnoreCase))
+                    return User.GetUser(userInfo.UserId);
+            }
             return new User();
         }
 
