@@ -329,8 +329,7 @@ namespace SqlStandIn
                 {
                     case 0x26: // INTN
                         if (value == null) { Byte(0); break; }
-                        Byte(typeInfo[1]);
-                        if (typeInfo[1] == 8) Int64(Convert.ToInt64(value)); else Int32(Convert.ToInt32(value));
+                        Byte(4); Int32(Convert.ToInt32(value));
                         break;
                     case 0x68: // BITN
                         if (value == null) { Byte(0); break; }
@@ -345,7 +344,7 @@ namespace SqlStandIn
                         break;
                     default: // character and binary types with a two-byte length
                         if (value == null) { UInt16(0xFFFF); break; }
-                        byte[] bytes = value as byte[] ?? (typeInfo[0] == 0xE7 || typeInfo[0] == 0xEF
+                        byte[] bytes = value as byte[] ?? (typeInfo[0] == 0xE7
                             ? Encoding.Unicode.GetBytes(value.ToString())
                             : Encoding.Latin1.GetBytes(value.ToString()));
                         UInt16((ushort)bytes.Length);
@@ -382,10 +381,10 @@ namespace SqlStandIn
             int maxLength;
             switch (type)
             {
-                case 0x26: case 0x68: case 0x6F: case 0x6D: // INTN, BITN, DATETIMN, FLTN
+                case 0x26: case 0x68: case 0x6F: // INTN, BITN, DATETIMN
                     maxLength = data[pos++];
                     break;
-                case 0xE7: case 0xA7: case 0xEF: case 0xAF: // NVARCHAR, VARCHAR, NCHAR, CHAR
+                case 0xE7: case 0xA7: // NVARCHAR, VARCHAR
                     maxLength = BitConverter.ToUInt16(data, pos);
                     pos += 7;
                     break;
@@ -400,7 +399,7 @@ namespace SqlStandIn
             Buffer.BlockCopy(data, typeStart, p.TypeInfo, 0, p.TypeInfo.Length);
 
             byte[] raw;
-            if (type == 0x26 || type == 0x68 || type == 0x6F || type == 0x6D)
+            if (type == 0x26 || type == 0x68 || type == 0x6F)
             {
                 int length = data[pos++];
                 raw = length == 0 ? null : Slice(data, ref pos, length);
@@ -448,20 +447,14 @@ namespace SqlStandIn
             switch (type)
             {
                 case 0x26:
-                    return raw.Length == 8 ? BitConverter.ToInt64(raw, 0)
-                        : raw.Length == 4 ? BitConverter.ToInt32(raw, 0)
-                        : raw.Length == 2 ? (int)BitConverter.ToInt16(raw, 0) : (int)raw[0];
+                    return BitConverter.ToInt32(raw, 0);
                 case 0x68:
                     return raw[0] != 0;
                 case 0x6F:
-                    if (raw.Length == 4)
-                        return new DateTime(1900, 1, 1).AddDays(BitConverter.ToUInt16(raw, 0)).AddMinutes(BitConverter.ToUInt16(raw, 2));
                     return new DateTime(1900, 1, 1).AddDays(BitConverter.ToInt32(raw, 0)).AddMilliseconds(BitConverter.ToUInt32(raw, 4) / 0.3);
-                case 0x6D:
-                    return raw.Length == 8 ? BitConverter.ToDouble(raw, 0) : BitConverter.ToSingle(raw, 0);
-                case 0xE7: case 0xEF:
+                case 0xE7:
                     return Encoding.Unicode.GetString(raw);
-                case 0xA7: case 0xAF:
+                case 0xA7:
                     return Encoding.Latin1.GetString(raw);
                 default:
                     return raw;
