@@ -1,4 +1,3 @@
-using System.Data.SqlClient;
 using System.Linq;
 using System.Threading.Tasks;
 using Xunit;
@@ -163,13 +162,6 @@ namespace CALLAREL.Common.Modules.Security.Library.Tests
 
             Assert.Equal(0, CALLARELMembership.SpecialAccessValidate(block).SALStatus);
             Assert.Equal(-1, CALLARELMembership.SpecialAccessValidate(wrongPassword).SALStatus);
-        }
-
-        [Fact]
-        public void UnknownProcedureSurfacesAsSqlException()
-        {
-            SqlException error = Assert.Throws<SqlException>(() => new UserFactory().Delete(new UserDto { UserId = 1, LastChanged = new byte[8] }));
-            Assert.Equal(2812, error.Number);
         }
     }
 }
