@@ -12,7 +12,7 @@ namespace CALLAREL.Common.Modules.Security.Library
     public abstract class CALLARELClaimsIdentityBase<T> : ClaimsIdentity, ISCSIdentity
         where T : CALLARELClaimsIdentityBase<T>
     {
-        static List<string> rolesProperty;
+        List<string> rolesProperty;
         string authenticationTypeProperty;
         bool isAuthenticatedProperty;
         string nameProperty;

@@ -20,6 +20,7 @@ namespace CALLAREL.Common.Modules.Security.Library
           ClaimsPrincipal principal
         ) : base(principal.Identities)
         {
+            _identity = base.Identity as ISCSIdentity ?? new UnauthenticatedIdentity();
         }
 
         public CALLARELClaimsPrincipal(
@@ -41,24 +42,34 @@ namespace CALLAREL.Common.Modules.Security.Library
         public CALLARELClaimsPrincipal(
             ISCSPrincipal principal
         ) : base(principal)
-        { }
+        {
+            _identity = base.Identity as ISCSIdentity ?? new UnauthenticatedIdentity();
+        }
         /// <summary>
         /// Initializes a new instance of the <see cref="ClaimsPrincipal"/> class using the specified identity.
         /// </summary>
         /// <param name="identity">An object that holds user identity information.</param>
         public CALLARELClaimsPrincipal(IIdentity identity) : base(identity)
         {
+            _identity = base.Identity as ISCSIdentity ?? new UnauthenticatedIdentity();
         }
 
         public CALLARELClaimsPrincipal(IEnumerable<ClaimsIdentity> identities) : base(identities)
         { 
+            _identity = base.Identity as ISCSIdentity ?? new UnauthenticatedIdentity();
         }
         public CALLARELClaimsPrincipal(IPrincipal principal) : base(principal)
-        { }
+        {
+            _identity = base.Identity as ISCSIdentity ?? new UnauthenticatedIdentity();
+        }
         public CALLARELClaimsPrincipal(System.IO.BinaryReader reader) : base(reader)
-        { }
+        {
+            _identity = base.Identity as ISCSIdentity ?? new UnauthenticatedIdentity();
+        }
         protected CALLARELClaimsPrincipal(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context): base (info, context)
-        { }
+        {
+            _identity = base.Identity as ISCSIdentity ?? new UnauthenticatedIdentity();
+        }
 
 
         public virtual ISCSIdentity Identity

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Security.Claims;
 using Xunit;
 
 namespace CALLAREL.Common.Modules.Security.Library.Tests
@@ -23,7 +24,7 @@ namespace CALLAREL.Common.Modules.Security.Library.Tests
         public void MessageDictionaryAnswersKnownCodesAndEmptyForOthers()
         {
             Assert.Equal("Invalid Password (Password wrong).", ExceptionMsgDictionary.GetLoginStatusMsg(LOGINRESULTS.Login_InvalidPW));
-            Assert.Equal(string.Empty, ExceptionMsgDictionary.GetChngPassStatusMsg(CHNGPASSRESULTS.Chng_Invalid_1));
+            Assert.Equal(string.Empty, ExceptionMsgDictionary.GetChngPassStatusMsg((CHNGPASSRESULTS)(-7)));
         }
 
         private class RoleIdentity : CALLARELIdentityBase<RoleIdentity>
@@ -37,14 +38,30 @@ namespace CALLAREL.Common.Modules.Security.Library.Tests
             }
         }
 
+        private class ClaimsRoleIdentity : CALLARELClaimsIdentityBase<ClaimsRoleIdentity>
+        {
+            public ClaimsRoleIdentity(params string[] roles)
+            {
+                Roles = new List<string>(roles);
+            }
+        }
+
         [Fact]
         public void PrincipalsAnswerAuthenticationAndRoles()
         {
             Assert.False(new UnauthenticatedPrincipal().Identity.IsAuthenticated);
 
-            CALLARELClaimsPrincipal principal = new CALLARELClaimsPrincipal(new RoleIdentity("ADMIN"));
+            // Each identity keeps its own roles when another user's identity is made after it.
+            RoleIdentity admin = new RoleIdentity("ADMIN");
+            new RoleIdentity("STANDARD");
+            CALLARELClaimsPrincipal principal = new CALLARELClaimsPrincipal(admin);
             Assert.True(principal.IsInRole("ADMIN"));
             Assert.False(principal.IsInRole("STANDARD"));
+
+            ClaimsRoleIdentity claimsAdmin = new ClaimsRoleIdentity("ADMIN");
+            new ClaimsRoleIdentity("STANDARD");
+            Assert.True(((ICheckRoles)claimsAdmin).IsInRole("ADMIN"));
+            Assert.Same(claimsAdmin, new CALLARELClaimsPrincipal(new ClaimsPrincipal(claimsAdmin)).Identity);
         }
     }
 }
