@@ -108,6 +108,7 @@ namespace CALLAREL.Common.Modules.Security.Library {
 				role = new RoleFactory().Create(roleDto.RoleRank, roleDto.CreatedBy);
 				role.roleId = roleDto.RoleId;
 				role.roleName = roleDto.RoleName;
+				role.roleType = roleDto.RoleType;
 				role.roleRank = roleDto.RoleRank;
 				role.CreatedBy = roleDto.CreatedBy;
 				role.lastChanged = roleDto.LastChanged;

@@ -44,7 +44,7 @@ namespace CALLAREL.Common.Modules.Security.Library
             }
 
             // Remove
-            Remove(this.Where(p => p.DeleteRec == true).FirstOrDefault());
+            RemoveAll(p => p.DeleteRec == true);
 
             // Do savable record
             foreach (Role role in this)

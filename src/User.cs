@@ -201,6 +201,8 @@ namespace CALLAREL.Common.Modules.Security.Library
                 userinfo.firstname= userDto.Firstname;
                 userinfo.lastname = userDto.Lastname;
                 userinfo.displayname = userDto.Displayname;
+                userinfo.userType = userDto.UserType;
+                userinfo.isActive = userDto.IsActive;
                 userinfo.CreatedBy = userDto.CreatedBy;
                 userinfo.lastChanged = userDto.LastChanged;
             }

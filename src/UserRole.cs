@@ -91,7 +91,7 @@ namespace CALLAREL.Common.Modules.Security.Library {
                     cmd.CommandText = "int_use.sp_w_insUserRole";
                     cmd.Parameters.AddWithValue("@UserId", userrole.UserId);
                     cmd.Parameters.AddWithValue("@RoleId", userrole.RoleId);
-                    cmd.Parameters.AddWithValue("@LoginName", userrole.RoleId);
+                    cmd.Parameters.AddWithValue("@LoginName", userrole.LoginName);
                     
                     cmd.ExecuteNonQuery();
                 }

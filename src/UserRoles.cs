@@ -54,7 +54,8 @@ namespace CALLAREL.Common.Modules.Security.Library {
                        
                       UserRoleDto userRoleDto = new UserRoleDto {
                            UserId=user.UserId,
-                           RoleId = existing.RoleId
+                           RoleId = existing.RoleId,
+                           LoginName = user.LoginName
                        };
                     
                     // New roles are inserted and then marked old so a second Save does not insert

@@ -34,6 +34,12 @@ namespace CALLAREL.Common.Modules.Security.Library.Tests
             Assert.Equal((int)USERTYPES.LOCAL, stored.UserType);
             Assert.True(stored.IsActive);
             Assert.Equal(2, Assert.Single(stored.RoleCollection).RoleId);
+
+            User fromDto = User.NewUser(new UserDto { LoginName = "help", Firstname = "Help", Lastname = "Desk", Displayname = "Help Desk", UserType = (int)USERTYPES.SUPPORT, CreatedBy = "admin" });
+            fromDto.Save();
+            stored = User.GetUser(fromDto.UserId);
+            Assert.Equal((int)USERTYPES.SUPPORT, stored.UserType);
+            Assert.False(stored.IsActive);
         }
 
         [Fact]
@@ -86,12 +92,16 @@ namespace CALLAREL.Common.Modules.Security.Library.Tests
             Assert.False(role.IsDirty);
 
             role.RoleName = "audit";
+            Role typed = Role.NewRole(new RoleDto { RoleName = "GUEST", RoleType = 3, CreatedBy = "admin" });
+            roles.Add(typed);
             roles.Save();
-            Assert.Equal(new[] { "ADMIN", "STANDARD", "AUDIT" }, Roles.GetRoles("admin").Select(r => r.RoleName));
+            Assert.Equal(new[] { "ADMIN", "STANDARD", "AUDIT", "GUEST" }, Roles.GetRoles("admin").Select(r => r.RoleName));
+            Assert.Equal(3, Roles.GetRoles("admin")[3].RoleType);
 
             roles[0].DeleteRec = true;
             Assert.False(roles[0].DeleteRec);
             role.DeleteRec = true;
+            typed.DeleteRec = true;
             roles.Save();
             Assert.Equal(2, roles.Count);
             Assert.Equal(new[] { "ADMIN", "STANDARD" }, Roles.GetRoles("admin").Select(r => r.RoleName));
