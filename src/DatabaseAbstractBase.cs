@@ -41,11 +41,14 @@ namespace CALLAREL.Common.Modules.Security.Library
         {
             if (_builder != null && _databaseSettings != null)
             {
-                _builder.DataSource = CALLARELDecrypt.GetDecrypt(_databaseSettings.VerBase);
-                _builder.InitialCatalog = CALLARELDecrypt.GetDecrypt(_databaseSettings.VerCat);
-                _builder.UserID = CALLARELDecrypt.GetDecrypt(_databaseSettings.VerToken);
-                _builder.Password = CALLARELDecrypt.GetDecrypt(_databaseSettings.VerPrivate);
-                return _builder.ConnectionString;
+                lock (_builder)
+                {
+                    _builder.DataSource = CALLARELDecrypt.GetDecrypt(_databaseSettings.VerBase);
+                    _builder.InitialCatalog = CALLARELDecrypt.GetDecrypt(_databaseSettings.VerCat);
+                    _builder.UserID = CALLARELDecrypt.GetDecrypt(_databaseSettings.VerToken);
+                    _builder.Password = CALLARELDecrypt.GetDecrypt(_databaseSettings.VerPrivate);
+                    return _builder.ConnectionString;
+                }
             }
             else
                 return null!;

@@ -57,6 +57,7 @@ namespace CALLAREL.Common.Modules.Security.Library
             _chngPassExceptionMsgList.Add(CHNGPASSRESULTS.Chng_IntnError, $"Internal error.");
             _chngPassExceptionMsgList.Add(CHNGPASSRESULTS.Chng_InvalidPass, $"Invalid password error.");
             _chngPassExceptionMsgList.Add(CHNGPASSRESULTS.Chng_InvalidUser, $"Invalid user.");
+            _chngPassExceptionMsgList.Add(CHNGPASSRESULTS.Chng_Invalid_1, $"Additional parameters sent (@Password, @Hash, @LU, @LoginName) in are NOT OK.");
             _chngPassExceptionMsgList.Add(CHNGPASSRESULTS.Chng_Invalid_2, $"Internal error.");
 
 
