@@ -131,9 +131,7 @@ namespace CALLAREL.Common.Modules.Security.Library
 
         protected void MarkDirty(bool suppressEvent)
         {
-            bool rd = _isDirty;
             _isDirty = true;
-            if (!rd == _isDirty) { }
         }
 
         protected virtual void PropertyHasChanged()
@@ -151,7 +149,7 @@ namespace CALLAREL.Common.Modules.Security.Library
         public virtual bool IsSavable
         {
             get
-            { return true && IsDirty; }
+            { return IsDirty; }
         }
 
         #endregion

@@ -18,8 +18,7 @@ namespace CALLAREL.Common.Modules.Security.Library
         public async Task<LoginResult> LoginUserAsync(string loginname, byte[] pw, bool bothEqual)
         {
             ULoginCriteria loginCriteria = new ULoginCriteria(loginname, pw, bothEqual, new LoginSettingParams());
-            var result = await LoginUserAsync(loginCriteria);
-            return result;
+            return await LoginUserAsync(loginCriteria);
         }
 
         private LoginResult LoginUser(ULoginCriteria criteria)
@@ -38,7 +37,6 @@ namespace CALLAREL.Common.Modules.Security.Library
             LoginResult loginResult = null;
             if (criteria != null)
             {
-                var command = new CALLARELMembershipCommand();
                 loginResult = await CALLARELMembershipCommand.LoginAsync(criteria);
                 if (loginResult != null && loginResult.LoginUID != 1)
                 {
@@ -94,11 +92,7 @@ namespace CALLAREL.Common.Modules.Security.Library
         public async Task<LogoutResult> LogoutUserAsync(string user)
         {
             ULogoutCriteria criteria = new ULogoutCriteria(user);
-            var logoutResult = await CALLARELMembershipCommand.LogoutAsync(criteria);
-
-
-
-            return logoutResult;
+            return await CALLARELMembershipCommand.LogoutAsync(criteria);
         }
         #endregion
 

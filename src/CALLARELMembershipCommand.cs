@@ -155,7 +155,7 @@ namespace CALLAREL.Common.Modules.Security.Library
 
                     // The affected-row count is not used. Only the output parameters matter after
                     // this await.
-                    int tmpResult = await cm.ExecuteNonQueryAsync();
+                    await cm.ExecuteNonQueryAsync();
 
                     // The output parameters are read only after the await completes, for the same
                     // reason as in Login.
@@ -276,7 +276,7 @@ namespace CALLAREL.Common.Modules.Security.Library
                     cm.Parameters.Add(p);
 
                     // The row count is ignored. The outputs are read after the await completes.
-                    var tmpResult =  await cm.ExecuteNonQueryAsync();
+                    await cm.ExecuteNonQueryAsync();
 
                     result = new LogoutResult
                     {
@@ -405,7 +405,7 @@ namespace CALLAREL.Common.Modules.Security.Library
                     p.Direction = System.Data.ParameterDirection.Output;
                     cm.Parameters.Add(p);
 
-                    int tmpResult = await cm.ExecuteNonQueryAsync();
+                    await cm.ExecuteNonQueryAsync();
 
                     result = new SpecialAccessLoginResult
                     {
@@ -515,7 +515,7 @@ namespace CALLAREL.Common.Modules.Security.Library
                     p.Direction = System.Data.ParameterDirection.Output;
                     cm.Parameters.Add(p);
 
-                    int tmpResult = await cm.ExecuteNonQueryAsync();
+                    await cm.ExecuteNonQueryAsync();
 
                     result = new SpecialAccessLoginResult
                     {

@@ -23,8 +23,7 @@ namespace CALLAREL.Common.Modules.Security.Library
         {
             get
             {
-                Database oDatabase = new Database();
-                return oDatabase.ConnectionStringBase; 
+                return new Database().ConnectionStringBase;
             }
 
         }

@@ -98,8 +98,7 @@ namespace CALLAREL.Common.Modules.Security.Library {
 		#region Factory Methods..
 
 		public static Role NewRole(int rank, string createdBy) {
-			Role role = new RoleFactory().Create(rank, createdBy);
-			return role;
+			return new RoleFactory().Create(rank, createdBy);
 		}
 
 		public static Role NewRole(RoleDto roleDto) {

@@ -6,8 +6,7 @@ namespace CALLAREL.Common.Modules.Security.Library
     {
         public static Roles NewRoles()
         {
-            Roles retRoles = new RolesFactory().Create();
-            return retRoles;
+            return new RolesFactory().Create();
         }
 
         public static Roles GetRoles(string loginname)

@@ -27,7 +27,7 @@ namespace CALLAREL.Common.Modules.Security.Library
         /// <summary>
         /// The password stays null until it is set. SpecialAccessValidateU does not send it at all.
         /// </summary>
-        private byte[] passwordProperty = (byte[])null;
+        private byte[] passwordProperty = null;
 
         public byte[] Password
         {

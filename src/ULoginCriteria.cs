@@ -57,7 +57,7 @@ namespace CALLAREL.Common.Modules.Security.Library
             }
         }
 
-        private byte[] passwordProperty = (byte[])null;
+        private byte[] passwordProperty = null;
 
         public byte[] Password
         {
@@ -72,7 +72,7 @@ namespace CALLAREL.Common.Modules.Security.Library
             }
         }
 
-        private byte[] pwProperty = (byte[])null;
+        private byte[] pwProperty = null;
 
         public byte[] PW
         {
@@ -87,7 +87,7 @@ namespace CALLAREL.Common.Modules.Security.Library
             }
         }
 
-        private byte[] hashProperty = (byte[])null;
+        private byte[] hashProperty = null;
 
         public byte[] Hash
         {

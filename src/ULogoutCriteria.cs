@@ -51,7 +51,7 @@ namespace CALLAREL.Common.Modules.Security.Library
             }
         }
 
-        private byte[] passwordProperty = (byte[])null;
+        private byte[] passwordProperty = null;
 
         public byte[] Password
         {
@@ -66,7 +66,7 @@ namespace CALLAREL.Common.Modules.Security.Library
             }
         }
 
-        private byte[] hashProperty = (byte[])null;
+        private byte[] hashProperty = null;
 
         public byte[] Hash
         {

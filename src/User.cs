@@ -182,8 +182,7 @@ namespace CALLAREL.Common.Modules.Security.Library
         /// </summary>
         public static User NewUser(string createuser)
         {
-            User instance = new UserFactory().Create(createuser);
-            return instance;
+            return new UserFactory().Create(createuser);
         }
         
         /// <summary>
