@@ -34,7 +34,7 @@ namespace CALLAREL.Common.Modules.Security.Library
             {
                 foreach (var role in roles)
                 {
-                    ci.AddClaim(new Claim("http://schemas.microsoft.com/ws/2008/06/identity/claims/role", role));
+                    ci.AddClaim(new Claim(ClaimTypes.Role, role));
                 }
             }
         }

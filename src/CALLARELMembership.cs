@@ -38,7 +38,7 @@ namespace CALLAREL.Common.Modules.Security.Library
             if (criteria != null)
             {
                 loginResult = await CALLARELMembershipCommand.LoginAsync(criteria);
-                if (loginResult != null && loginResult.LoginUID != 1)
+                if (loginResult != null && loginResult.LoginUID != (int)LOGINRESULTS.Login_Successfull)
                 {
                     string msg = string.Empty;
                     switch (loginResult.LoginUID)

@@ -217,7 +217,7 @@ namespace CALLAREL.Common.Modules.Security.Library
             else
             {
                 ChangePassword chngpass = new ChangePassword(new ChangePassAttrib());
-                chngpass.LogUID = -6;
+                chngpass.LogUID = (int)CHNGPASSRESULTS.Chng_Invalid_2;
                 return chngpass;
             }
         }

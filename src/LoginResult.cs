@@ -80,7 +80,7 @@ namespace CALLAREL.Common.Modules.Security.Library {
 			internal set { loginuidProperty = value; }
 		}
 
-		public bool IsAuthenticated => 1 == LoginUID;
+		public bool IsAuthenticated => (int)LOGINRESULTS.Login_Successfull == LoginUID;
 
 
 		/// <summary>
