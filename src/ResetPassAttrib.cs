@@ -17,10 +17,10 @@ namespace CALLAREL.Common.Modules.Security.Library {
 		}
 
 		public string GetLUString() {
-			decimal sessionsCount =
+			decimal lu =
 				Math.Floor(
 					(Convert.ToDecimal(DateTime.Now.Second) / new decimal(600, 0, 0, false, 1) + 1) * 123456);
-			return sessionsCount.ToString();
+			return lu.ToString();
 		}
 
 		public string GetLogNameString(string lu) {

@@ -14,9 +14,9 @@ namespace CALLAREL.Common.Modules.Security.Library {
 		internal RoleLevelList Fetch() {
 			RoleLevelList list = new();
 
-			using SqlConnection connection2 = new(Database.ConnectionString);
-			connection2.Open();
-			using (SqlCommand cmd = connection2.CreateCommand()) {
+			using SqlConnection connection = new(Database.ConnectionString);
+			connection.Open();
+			using (SqlCommand cmd = connection.CreateCommand()) {
 				cmd.CommandType = System.Data.CommandType.StoredProcedure;
 				cmd.CommandText = "int_use.sp_r_getRoleLevelList";
 				SqlDataReader dataReader = cmd.ExecuteReader();

@@ -192,21 +192,21 @@ namespace CALLAREL.Common.Modules.Security.Library
         public static User NewUser(UserDto userDto)
         {
            
-            User userinfo = null;
+            User user = null;
            if(userDto != null){
-                userinfo = new UserFactory().Create(userDto.CreatedBy);
-                userinfo.userId = userDto.UserId;
-                userinfo.loginName = userDto.LoginName;
-                userinfo.firstname= userDto.Firstname;
-                userinfo.lastname = userDto.Lastname;
-                userinfo.displayname = userDto.Displayname;
-                userinfo.userType = userDto.UserType;
-                userinfo.isActive = userDto.IsActive;
-                userinfo.CreatedBy = userDto.CreatedBy;
-                userinfo.lastChanged = userDto.LastChanged;
+                user = new UserFactory().Create(userDto.CreatedBy);
+                user.userId = userDto.UserId;
+                user.loginName = userDto.LoginName;
+                user.firstname= userDto.Firstname;
+                user.lastname = userDto.Lastname;
+                user.displayname = userDto.Displayname;
+                user.userType = userDto.UserType;
+                user.isActive = userDto.IsActive;
+                user.CreatedBy = userDto.CreatedBy;
+                user.lastChanged = userDto.LastChanged;
             }
             
-            return userinfo;
+            return user;
         }
 
         /// <summary>
@@ -215,9 +215,9 @@ namespace CALLAREL.Common.Modules.Security.Library
         /// </summary>
         public static User GetUser(int userid)
         {
-            UserFactory info = new UserFactory();
+            UserFactory factory = new UserFactory();
             
-            return info.Fetch(userid);
+            return factory.Fetch(userid);
         }
         
 

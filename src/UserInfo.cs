@@ -22,15 +22,15 @@ namespace CALLAREL.Common.Modules.Security.Library {
         /// <param name="user">value are matched against the User tables Loginname</param>
         /// <returns>Users Information </returns>
         public static UserList GetUserList(string user){
-           UserList loginlist = new UserList();
-           return  loginlist.Fetch(user);
+           UserList list = new UserList();
+           return  list.Fetch(user);
         }
         
         
         private UserList Fetch(string user){
           
-          UserListFactory loginfactory = new UserListFactory();
-          return loginfactory.Fetch(user);
+          UserListFactory factory = new UserListFactory();
+          return factory.Fetch(user);
            
         }
         

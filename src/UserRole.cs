@@ -55,9 +55,9 @@ namespace CALLAREL.Common.Modules.Security.Library {
     public class UserRoleFactory {
         
         internal UserRole Create() {
-            UserRole i = new UserRole();
-            i.MarkNew();
-            return i;
+            UserRole userRole = new UserRole();
+            userRole.MarkNew();
+            return userRole;
         }
 
 
