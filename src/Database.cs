@@ -8,17 +8,17 @@ namespace CALLAREL.Common.Modules.Security.Library
         internal Database()
         { }
 
-        //< summary >
-        //Keeps the settings for every later connection string
-        //</ summary >
+        /// <summary>
+        /// Keeps the settings for every later connection string
+        /// </summary>
         internal Database(IDatabaseSettings databaseSettings) : base(databaseSettings)
         { }
 
         #region Connection String
 
-        //< summary >
-        //Gets the connection string for database
-        //</ summary >
+        /// <summary>
+        /// Gets the connection string for database
+        /// </summary>
         internal static string ConnectionString
         {
             get
